@@ -194,7 +194,9 @@ namespace SharpFlash.Tests
 			Call( "getLastAccessTime", "path", InDir( "a" ) );
 			Call( "setLastAccessTimeUtc", "path", InDir( "a" ), "accessTime", utc );
 			Call( "getLastAccessTimeUtc", "path", InDir( "a" ) );
-			Call( "setLastWriteTimeUtc", "path", InDir( "a" ), "writeTime", utc );
+			//the time as a movie sends it: 2 hours ahead of UTC
+			movie.Add( "sfFile.setLastWriteTimeUtc <wddxPacket version='1.0'><header/><data><struct><var name='callback_id'><string>" + ( calls++ )
+				+ "</string></var><var name='path'><string>" + InDir( "a" ) + "</string></var><var name='writeTime'><dateTime>2019-10-11T14:13:14+2:0</dateTime></var></struct></data></wddxPacket>" );
 			Call( "getLastWriteTimeUtc", "path", InDir( "a" ) );
 			List<object[]> answers = Play();
 
