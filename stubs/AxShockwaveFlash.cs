@@ -1,7 +1,9 @@
 // Stand-in for the Flash Player ActiveX control (AxInterop.ShockwaveFlashObjects), which runs only on Windows.
 // Its movie is a text file with one fscommand a line: the command, one space, then the args.
-// When its handle is created it raises FSCommand for each line, in order; SetVariable writes name=value to standard output.
+// Like the real control, it must be created (EndInit once it has a parent) before Movie is set.
+// Setting Movie raises FSCommand for each line, in order; SetVariable writes name=value to standard output.
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Windows.Forms;
 
@@ -21,20 +23,45 @@ namespace AxShockwaveFlashObjects
 		}
 	}
 
-	public class AxShockwaveFlash : Control
+	public class AxShockwaveFlash : Control, ISupportInitialize
 	{
 		public event _IShockwaveFlashEvents_FSCommandEventHandler FSCommand;
 
-		public string Movie { get; set; }
+		private string movie;
+
+		public string Movie
+		{
+			get { return movie; }
+			set
+			{
+				if( !IsHandleCreated )
+				{
+					throw new AxHost.InvalidActiveXStateException( "Movie", AxHost.ActiveXInvokeKind.PropertySet );
+				}
+				movie = value;
+				Play();
+			}
+		}
+
+		public void BeginInit()
+		{
+		}
+
+		public void EndInit()
+		{
+			if( Parent != null )
+			{
+				CreateHandle();
+			}
+		}
 
 		public void SetVariable( string name, string value )
 		{
 			Console.WriteLine( name + "=" + value );
 		}
 
-		protected override void OnHandleCreated( EventArgs e )
+		private void Play()
 		{
-			base.OnHandleCreated( e );
 			foreach( string line in File.ReadAllLines( Movie ) )
 			{
 				string[] fscommand = line.Split( new char[] { ' ' }, 2 );

@@ -234,5 +234,22 @@ namespace SharpFlash.Tests
 
 			Assert.Equal( new object[] { false }, Play()[0] );
 		}
+
+		[Fact]
+		public void StartWithoutAMovieSaysHowToStart()
+		{
+			StringWriter error = new StringWriter();
+			TextWriter stderr = Console.Error;
+			Console.SetError( error );
+			try
+			{
+				typeof( sfMain ).Assembly.EntryPoint.Invoke( null, new object[] { new string[0] } );
+			}
+			finally
+			{
+				Console.SetError( stderr );
+			}
+			Assert.StartsWith( "usage:", error.ToString() );
+		}
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Windows.Forms;
 using AxShockwaveFlashObjects;
 
@@ -11,9 +12,11 @@ namespace SharpFlash
 
 		public sfMain( string movie )
 		{
+			( (ISupportInitialize)flashApp ).BeginInit();
 			flashApp.Dock = DockStyle.Fill;
 			flashApp.FSCommand += new _IShockwaveFlashEvents_FSCommandEventHandler( flashApp_FSCommand );
 			Controls.Add( flashApp );
+			( (ISupportInitialize)flashApp ).EndInit();
 			flashApp.Movie = movie;
 		}
 
@@ -30,6 +33,11 @@ namespace SharpFlash
 		[STAThread]
 		static void Main( string[] args )
 		{
+			if( args.Length < 1 )
+			{
+				Console.Error.WriteLine( "usage: SharpFlash.exe <movie>" );
+				return;
+			}
 			Application.Run( new sfMain( args[0] ) );
 		}
 	}
