@@ -12,7 +12,7 @@ namespace SharpFlash
 		//serializer
 		private static WddxSerializer wddxSerializer = new WddxSerializer();
 		//deserializer
-		private static WddxDeserializer wddDeserializer = new WddxDeserializer();
+		private static WddxDeserializer wddxDeserializer = new WddxDeserializer();
 
 		public sfFile()
 		{
@@ -116,7 +116,7 @@ namespace SharpFlash
 		{
 			string resultMessage 	= "";
 			bool success 			= true;
-			Hashtable argsObject 	= (Hashtable)wddDeserializer.Deserialize( argsPacket );
+			Hashtable argsObject 	= (Hashtable)wddxDeserializer.Deserialize( argsPacket );
 
 			try
 			{
@@ -147,7 +147,7 @@ namespace SharpFlash
 		{
 			string resultMessage 	= "";
 			bool success 			= true;
-			Hashtable argsObject 	= (Hashtable)wddDeserializer.Deserialize( argsPacket );
+			Hashtable argsObject 	= (Hashtable)wddxDeserializer.Deserialize( argsPacket );
 			
 			try
 			{
@@ -175,7 +175,7 @@ namespace SharpFlash
 		
 		public static void exists( AxShockwaveFlash flashApp, string argsPacket )
 		{
-			Hashtable argsObject 	= (Hashtable)wddDeserializer.Deserialize( argsPacket );
+			Hashtable argsObject 	= (Hashtable)wddxDeserializer.Deserialize( argsPacket );
 			
 			flashApp.SetVariable(
 					"$SFData",
@@ -191,7 +191,7 @@ namespace SharpFlash
 		{
 			string resultMessage 	= "";
 			bool success 			= true;
-			Hashtable argsObject 	= (Hashtable)wddDeserializer.Deserialize( argsPacket );
+			Hashtable argsObject 	= (Hashtable)wddxDeserializer.Deserialize( argsPacket );
 
 			try
 			{
@@ -222,7 +222,7 @@ namespace SharpFlash
 		{
 			string resultMessage 	= "";
 			bool success 			= true;
-			Hashtable argsObject 	= (Hashtable)wddDeserializer.Deserialize( argsPacket );
+			Hashtable argsObject 	= (Hashtable)wddxDeserializer.Deserialize( argsPacket );
 
 			try
 			{
@@ -261,7 +261,7 @@ namespace SharpFlash
 		{
 			string resultMessage 	= "";
 			bool success 			= true;
-			Hashtable argsObject 	= (Hashtable)wddDeserializer.Deserialize( argsPacket );
+			Hashtable argsObject 	= (Hashtable)wddxDeserializer.Deserialize( argsPacket );
 
 			try
 			{
@@ -291,7 +291,7 @@ namespace SharpFlash
 		{
 			string resultMessage 	= "";
 			bool success 			= true;
-			Hashtable argsObject 	= (Hashtable)wddDeserializer.Deserialize( argsPacket );
+			Hashtable argsObject 	= (Hashtable)wddxDeserializer.Deserialize( argsPacket );
 
 			try
 			{
@@ -322,7 +322,7 @@ namespace SharpFlash
 		{
 			string resultMessage 	= "";
 			bool success 			= true;
-			Hashtable argsObject 	= (Hashtable)wddDeserializer.Deserialize( argsPacket );
+			Hashtable argsObject 	= (Hashtable)wddxDeserializer.Deserialize( argsPacket );
 			
 			try
 			{
@@ -353,7 +353,7 @@ namespace SharpFlash
 			bool success 			= true;
 			string resultMessage 	= "";
 			int attributes			= 0;
-			Hashtable argsObject 	= (Hashtable)wddDeserializer.Deserialize( argsPacket );
+			Hashtable argsObject 	= (Hashtable)wddxDeserializer.Deserialize( argsPacket );
 
 			try {
 				attributes = (int)File.GetAttributes((string)argsObject["path"]);
@@ -381,7 +381,7 @@ namespace SharpFlash
 		{
 			string resultMessage 	= "";
 			bool success 			= true;
-			Hashtable argsObject 	= (Hashtable)wddDeserializer.Deserialize( argsPacket );
+			Hashtable argsObject 	= (Hashtable)wddxDeserializer.Deserialize( argsPacket );
 			
 			try
 			{
@@ -413,7 +413,7 @@ namespace SharpFlash
 			bool success 				= true;
 			string resultMessage 		= "";
 			DateTime creationTime		= new DateTime();
-			Hashtable argsObject		= (Hashtable)wddDeserializer.Deserialize( argsPacket );
+			Hashtable argsObject		= (Hashtable)wddxDeserializer.Deserialize( argsPacket );
 
 			try {
 				creationTime = File.GetCreationTime((string)argsObject["path"]);
@@ -441,7 +441,7 @@ namespace SharpFlash
 		{
 			string resultMessage 	= "";
 			bool success 			= true;
-			Hashtable argsObject	= (Hashtable)wddDeserializer.Deserialize( argsPacket );
+			Hashtable argsObject	= (Hashtable)wddxDeserializer.Deserialize( argsPacket );
 			
 			try
 			{
@@ -473,7 +473,7 @@ namespace SharpFlash
 			bool success 			= true;
 			string resultMessage 	= "";
 			DateTime creationTime	= new DateTime();
-			Hashtable argsObject	= (Hashtable)wddDeserializer.Deserialize( argsPacket );
+			Hashtable argsObject	= (Hashtable)wddxDeserializer.Deserialize( argsPacket );
 			
 			try {
 				creationTime = File.GetCreationTimeUtc((string)argsObject["path"]);
@@ -501,7 +501,7 @@ namespace SharpFlash
 		{
 			string resultMessage 	= "";
 			bool success 			= true;
-			Hashtable argsObject 	= (Hashtable)wddDeserializer.Deserialize( argsPacket );
+			Hashtable argsObject 	= (Hashtable)wddxDeserializer.Deserialize( argsPacket );
 			
 			try
 			{
@@ -532,7 +532,7 @@ namespace SharpFlash
 			bool success 				= true;
 			string resultMessage 		= "";
 			DateTime lastAccessTime		= new DateTime();
-			Hashtable argsObject		= (Hashtable)wddDeserializer.Deserialize( argsPacket );
+			Hashtable argsObject		= (Hashtable)wddxDeserializer.Deserialize( argsPacket );
 
 			try {
 				lastAccessTime = File.GetLastAccessTime((string)argsObject["path"]);
@@ -560,7 +560,7 @@ namespace SharpFlash
 		{
 			string resultMessage 	= "";
 			bool success 			= true;
-			Hashtable argsObject 	= (Hashtable)wddDeserializer.Deserialize( argsPacket );
+			Hashtable argsObject 	= (Hashtable)wddxDeserializer.Deserialize( argsPacket );
 			
 			try
 			{
@@ -592,7 +592,7 @@ namespace SharpFlash
 			bool success 			= true;
 			string resultMessage 	= "";
 			DateTime lastAccessTime	= new DateTime();
-			Hashtable argsObject	= (Hashtable)wddDeserializer.Deserialize( argsPacket );
+			Hashtable argsObject	= (Hashtable)wddxDeserializer.Deserialize( argsPacket );
 			
 			try {
 				lastAccessTime = File.GetLastAccessTimeUtc((string)argsObject["path"]);
@@ -620,7 +620,7 @@ namespace SharpFlash
 		{
 			string resultMessage 	= "";
 			bool success 			= true;
-			Hashtable argsObject	= (Hashtable)wddDeserializer.Deserialize( argsPacket );
+			Hashtable argsObject	= (Hashtable)wddxDeserializer.Deserialize( argsPacket );
 			
 			try
 			{
@@ -652,7 +652,7 @@ namespace SharpFlash
 			bool success 				= true;
 			string resultMessage 		= "";
 			DateTime lastWriteTime		= new DateTime();
-			Hashtable argsObject 		= (Hashtable)wddDeserializer.Deserialize( argsPacket );
+			Hashtable argsObject 		= (Hashtable)wddxDeserializer.Deserialize( argsPacket );
 			
 			try {
 				lastWriteTime = File.GetLastWriteTime((string)argsObject["path"]);
@@ -680,7 +680,7 @@ namespace SharpFlash
 		{
 			string resultMessage 	= "";
 			bool success 			= true;
-			Hashtable argsObject	= (Hashtable)wddDeserializer.Deserialize( argsPacket );
+			Hashtable argsObject	= (Hashtable)wddxDeserializer.Deserialize( argsPacket );
 			
 			try
 			{
@@ -712,7 +712,7 @@ namespace SharpFlash
 			bool success 			= true;
 			string resultMessage 	= "";
 			DateTime lastWriteTime	= new DateTime();
-			Hashtable argsObject	= (Hashtable)wddDeserializer.Deserialize( argsPacket );
+			Hashtable argsObject	= (Hashtable)wddxDeserializer.Deserialize( argsPacket );
 			
 			try {
 				lastWriteTime = File.GetLastWriteTimeUtc((string)argsObject["path"]);
@@ -740,7 +740,7 @@ namespace SharpFlash
 		{
 			string resultMessage 	= "";
 			bool success 			= true;
-			Hashtable argsObject	= (Hashtable)wddDeserializer.Deserialize( argsPacket );
+			Hashtable argsObject	= (Hashtable)wddxDeserializer.Deserialize( argsPacket );
 			
 			try
 			{
