@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Windows.Forms;
 using AxShockwaveFlashObjects;
 
@@ -12,11 +11,11 @@ namespace SharpFlash
 
 		public sfMain( string movie )
 		{
-			( (ISupportInitialize)flashApp ).BeginInit();
+			flashApp.BeginInit();
 			flashApp.Dock = DockStyle.Fill;
 			flashApp.FSCommand += new _IShockwaveFlashEvents_FSCommandEventHandler( flashApp_FSCommand );
 			Controls.Add( flashApp );
-			( (ISupportInitialize)flashApp ).EndInit();
+			flashApp.EndInit();
 			flashApp.Movie = movie;
 		}
 
